@@ -63,9 +63,8 @@ public static class Program
             MonoBehaviour.RunFrame();
             foreach (GameObject obj in SceneManager.sceneObjects)
             {
-                Text text = obj.GetComponent<Text>();
-                if (text != null && obj.activeInHierarchy && obj.transform.parent?.GetComponent<Button>() == null
-                    && (!shownTexts.TryGetValue(text, out string shown) || shown != text.text))
+                Text text = ShownText(obj);
+                if (text != null && (!shownTexts.TryGetValue(text, out string shown) || shown != text.text))
                 {
                     shownTexts[text] = text.text;
                     if (text.text != "")
@@ -90,13 +89,13 @@ public static class Program
                 continue;
             }
             Button button = obj.GetComponent<Button>();
-            Text text = obj.GetComponent<Text>();
+            Text text = ShownText(obj);
             SpriteRenderer renderer = obj.GetComponent<SpriteRenderer>();
             if (button != null)
             {
                 screen.Append("[" + obj.name + "] " + button.GetComponentInChildren<Text>().text + "\n");
             }
-            else if (text != null && obj.transform.parent?.GetComponent<Button>() == null)
+            else if (text != null)
             {
                 screen.Append(text.text + "\n");
             }
@@ -107,6 +106,12 @@ public static class Program
             }
         }
         return screen.ToString();
+    }
+
+    //An active Text that is not a Button's label
+    static Text ShownText(GameObject obj)
+    {
+        return obj.activeInHierarchy && obj.transform.parent?.GetComponent<Button>() == null ? obj.GetComponent<Text>() : null;
     }
 
     static GameObject Make(string name, GameObject parent = null)

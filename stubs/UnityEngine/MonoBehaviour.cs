@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine.SceneManagement;
 
@@ -56,7 +57,7 @@ namespace UnityEngine
             {
                 if (obj.activeInHierarchy)
                 {
-                    behaviours.AddRange(obj.components.FindAll(c => c is MonoBehaviour).ConvertAll(c => (MonoBehaviour)c));
+                    behaviours.AddRange(obj.components.OfType<MonoBehaviour>());
                 }
             }
             return behaviours;
