@@ -70,7 +70,7 @@ public class CardScript : MonoBehaviour
             transform.rotation = Quaternion.Lerp(transform.rotation, endRotation, finishPercentage);
 
             //Stop movement
-            if (VectorsEqual(transform.position, endPosition))
+            if (VectorsEqual(transform.position, endPosition) && finishPercentage >= 1f)
             {
                 isMoving = false;
             }

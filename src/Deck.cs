@@ -42,8 +42,8 @@ public class Deck
         {
             //Swap i with a random index
             Card first = cards[i];
-            // Each position swaps with any index in 0..51, not just the rest of the deck.
-            int swapIndex = UnityEngine.Random.Range(0, 52);
+            // Each position swaps with an index from the rest of the deck, so every order is as likely.
+            int swapIndex = UnityEngine.Random.Range(i, 52);
             Card second = cards[swapIndex];
 
             cards[i] = second;

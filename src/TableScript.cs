@@ -268,7 +268,8 @@ public class TableScript : MonoBehaviour {
         }
         else {
             currentPlayer = players[0];
-            limit = dealer;
+            // Players still in from seat 0 up to the dealer take their turns.
+            limit = players.Take(dealer).Count(p => !p.isOut);
         }
         for (int i = 0; i < limit; i++) {
             if (currentPlayer.index > 0) {
@@ -854,10 +855,9 @@ public class TableScript : MonoBehaviour {
 
         if (File.Exists(Application.persistentDataPath + "/gameInfo.dat")) {
             BinaryFormatter formatter = new BinaryFormatter();
-            FileStream file = File.Open(Application.persistentDataPath + "/gameInfo.dat", FileMode.Open);
-            GameData data = (GameData)formatter.Deserialize(file);
-            file.Close();
-            return data;
+            using (FileStream file = File.Open(Application.persistentDataPath + "/gameInfo.dat", FileMode.Open)) {
+                return (GameData)formatter.Deserialize(file);
+            }
         }
         return null;
     }

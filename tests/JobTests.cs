@@ -210,6 +210,19 @@ public class JobTests : GameTest
     }
 
     [Fact]
+    public void ContinueEndsTheTurnsAtTheDealerPastSeatsThatAreOut()
+    {
+        //Seat 1 is out: the player and seat 2 stay, then the dealer draws for its queen, not swaps it
+        TableScript table = NewTable(4, 3, 0, 5, 1, 11);
+        table.players[1].lives = 0;
+        Run("SaveAndQuit");
+        Run("ContinueGame");
+
+        Assert.Contains("2's Pay", Run("Option2"));
+        Assert.Equal(new[] { 3, 0, 2, 3 }, Find<TableScript>().players.Select(p => p.lives));
+    }
+
+    [Fact]
     public void HowToPlayFillsTheScreenAndGoesBack()
     {
         Load("MenuScene");
