@@ -41,12 +41,12 @@ public class MenuScript : MonoBehaviour
         }
 
         //Prepare the card sprites for displaying
-        GameObject[] tempObjects = new GameObject[] { card1, card2, card3, card4, card5, card6 };
-        CardScript[] cardScripts = new CardScript[tempObjects.Length];
+        GameObject[] cardObjects = new GameObject[] { card1, card2, card3, card4, card5, card6 };
+        CardScript[] cardScripts = new CardScript[cardObjects.Length];
 
-        for(int i = 0; i < tempObjects.Length; i++)
+        for(int i = 0; i < cardObjects.Length; i++)
         {
-            GameObject obj = tempObjects[i];
+            GameObject obj = cardObjects[i];
             cardScripts[i] = obj.GetComponent<CardScript>();
         }
 

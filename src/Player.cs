@@ -9,10 +9,10 @@ public class Player
     //If lives == 0, isOut is true(and the player can no longer play)
     public bool isOut = false;
 
-    //Location of player's first bomb
+    //Locations of the player's coins
     public Vector2[] coinPositions;
 
-    //The GameObjects for the bombs
+    //The GameObjects for the coins
     public GameObject[] coins = new GameObject[3];
 
     //Index of player, index reflects on turn order
@@ -62,7 +62,7 @@ public class Player
 
         //Offset things will be placed at
         float tableSlotOffset = 0.6f;
-        float bombOffset = 0.8f;
+        float coinOffset = 0.8f;
         float deckOffset = 0.28f;
         float bubbleOffset = 3.25f;
 
@@ -115,13 +115,13 @@ public class Player
         //as well as save the card position
         if (yConstant)
         {
-            coinPositions = new Vector2[] { new Vector2(coinPos.x, coinPos.y + bombOffset), coinPos,
-            new Vector2(coinPos.x, coinPos.y - bombOffset)};
+            coinPositions = new Vector2[] { new Vector2(coinPos.x, coinPos.y + coinOffset), coinPos,
+            new Vector2(coinPos.x, coinPos.y - coinOffset)};
         }
         else
         {
-            coinPositions = new Vector2[] { new Vector2(coinPos.x - bombOffset, coinPos.y), coinPos,
-            new Vector2(coinPos.x + bombOffset, coinPos.y)};
+            coinPositions = new Vector2[] { new Vector2(coinPos.x - coinOffset, coinPos.y), coinPos,
+            new Vector2(coinPos.x + coinOffset, coinPos.y)};
         }
 
 

@@ -148,21 +148,21 @@ public class TableScript : MonoBehaviour {
         // Seats run around the table from the human: sides[0] up the left edge, sides[1] left to
         // right along the top, sides[2] down the right edge.
         int[] sides = GetScreenLayout();
-        //do bottom row
-        int index = 1;
-        int numBottom = sides[0];
-        index = SetupScreenSide(numBottom, 1, true, index, -90, false);
         //do left row
-        int numLeft = sides[1];
-        index = SetupScreenSide(numLeft, -1, false, index, 180, false);
-
+        int index = 1;
+        int numLeft = sides[0];
+        index = SetupScreenSide(numLeft, 1, true, index, -90, false);
         //do top row
-        int numTop = sides[2];
+        int numTop = sides[1];
+        index = SetupScreenSide(numTop, -1, false, index, 180, false);
+
+        //do right row
+        int numRight = sides[2];
         // The right edge is filled from its highest index downward, so the last seat ends up
         // nearest the human. With 7 players {2,2,2}: left 1,2; top 3,4; right gets 6 at the bottom
         // and 5 above it.
-        index += numTop - 1;
-        SetupScreenSide(numTop, -1, true, index, 90, true);
+        index += numRight - 1;
+        SetupScreenSide(numRight, -1, true, index, 90, true);
     }
     //setup a side of the screen
     // multiplier is where to set it on the screen
@@ -525,28 +525,25 @@ public class TableScript : MonoBehaviour {
         } 
     }
 
-    /// <summary>
-    /// Inside this method `dealer` is the Player parameter, not the seat index field.
-    /// </summary>
-    IEnumerator DealerDraw(Player dealer) {
+    IEnumerator DealerDraw(Player dealerPlayer) {
         Card top = deck.draw();
         //keep old prefab for cleanup
-        extraCleanup = dealer.cardSprite;
+        extraCleanup = dealerPlayer.cardSprite;
         GameObject cardSprite = Instantiate(cardSpritePrefab, deckPrefab.transform.position, Quaternion.identity);
         // Draws the new card above every other card while it moves.
         cardSprite.GetComponent<SpriteRenderer>().sortingOrder = 1000;
         //create new prefab on card slot
-        dealer.cardSprite = cardSprite;
+        dealerPlayer.cardSprite = cardSprite;
         yield return new WaitForSeconds(0.1f);
         CardScript cs = cardSprite.GetComponent<CardScript>();
         cs.SetCard(top);
         float moveTime = 0.3f;
-        cs.MoveTo(moveTime, dealer.position, dealer.rotation);
+        cs.MoveTo(moveTime, dealerPlayer.position, dealerPlayer.rotation);
         cs.Flip();
         // The card value changes only after the 0.1 s wait. DealerTurn's waits before
         // doneWithMoves cover this.
-        dealer.previousCardValue = dealer.card.val;
-        dealer.card = top;
+        dealerPlayer.previousCardValue = dealerPlayer.card.val;
+        dealerPlayer.card = top;
     }
 
     /// <summary>
