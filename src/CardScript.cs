@@ -78,11 +78,10 @@ public class CardScript : MonoBehaviour
 
         if(isFlipping)
         {
-            float fixedDeltaTime = Time.fixedDeltaTime;
             float curTime = Time.time - flipStartTime;
 
             //The amount to scale by
-            float scaleVal = (fixedDeltaTime / flipTime) * 2f;
+            float scaleVal = (Time.fixedDeltaTime / flipTime) * 2f;
 
             //Shrink it
             if (curTime < (flipTime / 2))
@@ -101,9 +100,7 @@ public class CardScript : MonoBehaviour
                 {
                     // isFlipped was already toggled in Flip, so the sprite chosen here is the side
                     // the card is turning to.
-                    Sprite displayedSprite = (isFlipped) ? cardSprite : backSprite;
-                    SpriteRenderer renderer = GetComponent<SpriteRenderer>();
-                    renderer.sprite = displayedSprite;
+                    GetComponent<SpriteRenderer>().sprite = isFlipped ? cardSprite : backSprite;
                     halfWay = true;
                 }      
             }

@@ -19,9 +19,7 @@ public class Deck
             // Suit is i / 13 and value i % 13, so index 14 is suit 1, value 1.
             int suit = i / 13;
             int val = i % 13;
-            Card newCard = new Card(suit, val);
-
-            cards[i] = newCard;
+            cards[i] = new Card(suit, val);
         }
     }
 

@@ -46,8 +46,7 @@ public class MenuScript : MonoBehaviour
 
         for(int i = 0; i < cardObjects.Length; i++)
         {
-            GameObject obj = cardObjects[i];
-            cardScripts[i] = obj.GetComponent<CardScript>();
+            cardScripts[i] = cardObjects[i].GetComponent<CardScript>();
         }
 
         StartCoroutine(CardActions(cardScripts));
@@ -76,9 +75,8 @@ public class MenuScript : MonoBehaviour
     private bool CheckForSavedGame()
     {
         //Game is stored in application path
-        string file = Application.persistentDataPath;
         // Must match the file name the saved game is written to, or Continue stays hidden.
-        string path = file + "/gameInfo.dat";
+        string path = Application.persistentDataPath + "/gameInfo.dat";
 
         return System.IO.File.Exists(path);
     }

@@ -112,8 +112,7 @@ public class TableScript : MonoBehaviour {
         screenHeight = 2f * cam.orthographicSize;
 		screenWidth = screenHeight * cam.aspect;
 		//calculate card size
-		Vector3 temp = cardSpritePrefab.GetComponent<Renderer>().bounds.size;
-		cardSize = new Vector2(temp.x, temp.y);
+		cardSize = cardSpritePrefab.GetComponent<Renderer>().bounds.size;
 
         if (!loadGame) {
             SetupTable();
@@ -406,12 +405,11 @@ public class TableScript : MonoBehaviour {
 
     IEnumerator ComputerTurn(Player player) {
         Player nextPlayer = NextPlayer(player.index);
-        bool nextPlayerHasKing = nextPlayer.hasKing;
         // Card values run 0 = ace up to 12 = king. A threshold of 6 keeps ace through 6, and 9
         // keeps ace through 9.
         int threshold = somebodyGotScrewed ? 9 : 6;
         //other player has king, always pass
-        if (nextPlayerHasKing) {
+        if (nextPlayer.hasKing) {
             // A frown means the player wanted to swap (value above 5) but could not.
             string path = (player.card.val > 5 && !player.hasKing) ? "frown" : "thumbsup";
             player.AddOn(path);
@@ -557,8 +555,7 @@ public class TableScript : MonoBehaviour {
         int maxVal = -1;
         ArrayList losers = new ArrayList();
         for (int i = 0; i < playersIn; i++) {
-            GameObject cardObject = nextPlayer.cardSprite;
-            CardScript cs = cardObject.GetComponent<CardScript>();
+            CardScript cs = nextPlayer.cardSprite.GetComponent<CardScript>();
             if (!cs.isFlipped) {
                 cs.Flip();
             }
@@ -595,8 +592,7 @@ public class TableScript : MonoBehaviour {
         for (int i = 0; i < losers.Count; i++) {
             Player loser = (Player)losers[i];
             if (loser.lives > 0) {
-                GameObject coin = loser.coins[loser.lives - 1];
-                Destroy(coin);
+                Destroy(loser.coins[loser.lives - 1]);
             }
             // Lives are decremented even if already 0. A player is out at 0 or below.
             loser.lives--;
@@ -896,8 +892,7 @@ public class TableScript : MonoBehaviour {
             }
             //destroy coins if they are gone
             for (int j = 3; j > player.lives; j--) {
-                GameObject coin = player.coins[j - 1];
-                Destroy(coin);
+                Destroy(player.coins[j - 1]);
             }
         }
 
