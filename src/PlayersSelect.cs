@@ -12,7 +12,7 @@ public class PlayersSelect : MonoBehaviour
     private static int maxPlayers = 9;
 
     //Start with this many players
-    public static int numPlayers = 4;
+    public static int numPlayers = minPlayers;
     
     // Start is called before the first frame update
     void Start()
@@ -20,7 +20,7 @@ public class PlayersSelect : MonoBehaviour
         //Set starting values
         playerCount.text = "Players: " + minPlayers.ToString();
         // The label and count are reset to the minimum, but the slider's own value is not.
-        numPlayers = 4;
+        numPlayers = minPlayers;
       
         //Add the listener
         main.onValueChanged.AddListener((float val) => { ValueChangeCheck(); });
